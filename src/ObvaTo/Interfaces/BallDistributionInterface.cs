@@ -1,0 +1,10 @@
+namespace ObvaTo.Interfaces
+{
+    /// <summary>
+    /// Implemented by components that place balls in a level.
+    /// </summary>
+    public interface BallDistributionInterface
+    {
+        void AddBalls();
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+using ObvaTo.Utils;
+using ObvaTo.Utils.RandomMaterial;
+
+namespace ObvaTo.Level5 {
+    /// <summary>
+    /// Uses the base sublevel rules without any changes.
+    /// </summary>
+    public class Level5SublevelFactory : AbstractSublevelFactory {
+        
+    }
+}
