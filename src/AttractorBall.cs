@@ -1,5 +1,5 @@
 using UnityEngine;
-using ObvaTo.Utils.RandomMaterial;
+using static ObvaTo.Utils.RandomMaterial;
 
 /// <summary>
 /// Each FixedUpdate, this ball is pulled toward every collider of its own colour within pullRadius.

@@ -1,5 +1,5 @@
 using UnityEngine;
-using ObvaTo.Utils.RandomMaterial;
+using static ObvaTo.Utils.RandomMaterial;
 
 /// <summary>
 /// Each ball pulls every nearby collider except the paired opposite colours, which push it away

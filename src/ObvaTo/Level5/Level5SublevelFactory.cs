@@ -1,6 +1,6 @@
 using UnityEngine;
 using ObvaTo.Utils;
-using ObvaTo.Utils.RandomMaterial;
+using static ObvaTo.Utils.RandomMaterial;
 
 namespace ObvaTo.Level5 {
     /// <summary>

@@ -23,10 +23,10 @@ namespace ObvaTo.Utils
         private void UpdateAllBallColors()
         {
             // Previews the next three shot colours; only the first shows stripes for codes from
-            // unset1 upward.
+            // TRed upward.
             var color = RandomMaterial.FindNextMaterialCode(0);
             this.firstBall.GetComponent<CanvasRenderer>().SetColor(RandomMaterial.GetColorByMaterialCode(color));
-            if (color >= RandomMaterial.MaterialCode.unset1)
+            if (color >= RandomMaterial.MaterialCode.TRed)
             {
                 this.firstBall.GetComponent<Image>().overrideSprite = this.circleStripes;
             }
