@@ -34,20 +34,15 @@ public class GravityBall : MonoBehaviour {
                 gameObject.GetComponent<Rigidbody>().AddForce(-force * pushForce * Time.deltaTime);
             } else if (color == MaterialCode.Blue && colliderColor == MaterialCode.Red) {
                 gameObject.GetComponent<Rigidbody>().AddForce(-force * pushForce * Time.deltaTime);
-            }
-            if (color == MaterialCode.Pink && colliderColor == MaterialCode.Green) {
+            } else if (color == MaterialCode.Pink && colliderColor == MaterialCode.Green) {
                 gameObject.GetComponent<Rigidbody>().AddForce(-force * pushForce * Time.deltaTime);
             } else if (color == MaterialCode.Green && colliderColor == MaterialCode.Pink) {
                 gameObject.GetComponent<Rigidbody>().AddForce(-force * pushForce * Time.deltaTime);
-            }
-            if (color == MaterialCode.Cyan && colliderColor == MaterialCode.Yellow) {
+            } else if (color == MaterialCode.Cyan && colliderColor == MaterialCode.Yellow) {
                 gameObject.GetComponent<Rigidbody>().AddForce(-force * pushForce * Time.deltaTime);
             } else if (color == MaterialCode.Yellow && colliderColor == MaterialCode.Cyan) {
                 gameObject.GetComponent<Rigidbody>().AddForce(-force * pushForce * Time.deltaTime);
-            }
-            // Only this last if/else has the pull fallback. A pair pushed by an earlier block,
-            // such as Red with Blue, therefore also receives the pull force in the same step.
-            if (color == MaterialCode.Black && colliderColor == MaterialCode.Cyan) {
+            } else if (color == MaterialCode.Black && colliderColor == MaterialCode.Cyan) {
                 gameObject.GetComponent<Rigidbody>().AddForce(-force * pushForce * Time.deltaTime);
             } else if (color == MaterialCode.Cyan && colliderColor == MaterialCode.Black) {
                 gameObject.GetComponent<Rigidbody>().AddForce(-force * pushForce * Time.deltaTime);

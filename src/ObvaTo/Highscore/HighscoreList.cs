@@ -24,15 +24,14 @@ namespace ObvaTo.Highscore {
         }
 
         /// <summary>
-        /// When the list is full, the lowest result is dropped from a sorted copy. The stored list
-        /// itself is not changed, so it still grows past five.
+        /// When the list grows past five, its lowest result is dropped from the stored list.
         /// </summary>
         public void addResult(Result result) {
-            if (this.results.Count >= listLength) {
-                List<Result> results = getResults();
-                results.Remove(results.Last());
-            }
             results.Add(result);
+            if (this.results.Count > listLength) {
+                List<Result> results = getResults();
+                this.results.Remove(results.Last());
+            }
         }
 
         public List<Result> getResults() {
