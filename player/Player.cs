@@ -56,14 +56,20 @@ public static class Player
         string line;
         while (!Host.QuitRequested && (line = input.ReadLine()) != null)
         {
-            try
-            {
-                Command(line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries));
-            }
-            catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException || e is OverflowException)
-            {
-                Console.WriteLine("Cannot read: " + line);
-            }
+            Execute(line);
+        }
+    }
+
+    /// <summary>One command line; a line it cannot read is answered with one line saying so.</summary>
+    public static void Execute(string line)
+    {
+        try
+        {
+            Command(line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries));
+        }
+        catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException || e is OverflowException)
+        {
+            Console.WriteLine("Cannot read: " + line);
         }
     }
 
