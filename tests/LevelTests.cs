@@ -9,17 +9,9 @@ using static ObvaTo.Utils.RandomMaterial;
 
 public class LevelTests
 {
-    /// <summary>Unlocks the sublevel, then picks it in the main menu as a player does, and runs the commands.</summary>
-    static string Play(int level, int sublevel = 1, string commands = "", string platform = "LinuxPlayer")
-    {
-        var data = Game.NewDataPath();
-        Host.DataPath = data;
-        PlayerPrefs.SetInt("LevelPos" + level, sublevel);
-        var button = sublevel - (sublevel - 1) / 25 * 25;
-        return Game.Run("send Canvas LevelSelect " + level + "\nsend Canvas SublevelSelect " + button + "\n" + commands, platform, data);
-    }
+    static string Play(int level, int sublevel = 1, string commands = "", string platform = "LinuxPlayer") => Game.Play(level, sublevel, commands, platform);
 
-    static GameController Controller => GameObject.Find("GameObject").GetComponent<GameController>();
+    static GameController Controller => Game.Controller;
 
     static string Text(string path) => GameObject.Find(path).GetComponent<Text>().text;
 
@@ -169,11 +161,7 @@ public class LevelTests
         Assert.Equal(10, Controller.gameStructure.Count);
     }
 
-    static void PopAll()
-    {
-        Controller.gameStructure.ForEach(b => b.GetComponent<StandardBall>().alive = false);
-        Frames(1);
-    }
+    static void PopAll() => Game.PopAll();
 
     [Fact]
     public void AnEmptyStructureWinsAndUnlocksTheNextSublevel()
@@ -192,10 +180,8 @@ public class LevelTests
         Assert.Contains("Analytics finishGame level=2, sublevel=125, win=1", output);
         Assert.Equal(125, PlayerPrefs.GetInt("LevelPos2", 1));
 
-        var data = Game.NewDataPath();
-        Host.DataPath = data;
-        PlayerPrefs.SetInt("LevelPos3", 50);
-        Game.Run("send Canvas LevelSelect 3\nsend Canvas PageSelect -1\nsend Canvas SublevelSelect 1", data: data);
+        Game.Play(3, 50);
+        Game.Play(3, 1, data: Application.persistentDataPath);
         PopAll();
         Assert.Equal(50, PlayerPrefs.GetInt("LevelPos3", 1));
     }
