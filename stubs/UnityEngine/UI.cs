@@ -18,6 +18,16 @@ namespace UnityEngine.Events
                 listener(arg0);
             }
         }
+
+        /// <summary>A UI field's setter: stores a new value and invokes the listeners, an unchanged one does nothing.</summary>
+        internal void Set(ref T0 field, T0 value)
+        {
+            if (!EqualityComparer<T0>.Default.Equals(field, value))
+            {
+                field = value;
+                Invoke(value);
+            }
+        }
     }
 }
 
@@ -62,14 +72,7 @@ namespace UnityEngine.UI
         public int value
         {
             get => selected;
-            set
-            {
-                if (selected != value)
-                {
-                    selected = value;
-                    onValueChanged.Invoke(value);
-                }
-            }
+            set => onValueChanged.Set(ref selected, value);
         }
 
         public void ClearOptions() => options.Clear();
@@ -85,14 +88,7 @@ namespace UnityEngine.UI
         public bool isOn
         {
             get => on;
-            set
-            {
-                if (on != value)
-                {
-                    on = value;
-                    onValueChanged.Invoke(value);
-                }
-            }
+            set => onValueChanged.Set(ref on, value);
         }
     }
 }
