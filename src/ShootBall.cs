@@ -35,9 +35,9 @@ public class ShootBall : MonoBehaviour
         Vector3 fingerPosition = Vector3.zero;
         if (Input.touchCount == 0)
         {
-            // With no touches the mouse button is read while held, not on release, so the click
-            // fires every frame that canShoot allows.
-            if (Input.GetButton("Fire1"))
+            // With no touches the mouse button is read in the frame it goes down, so a click
+            // fires once.
+            if (Input.GetButtonDown("Fire1"))
             {
                 fingerUp = true;
             }

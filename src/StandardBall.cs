@@ -59,6 +59,10 @@ public class StandardBall : MonoBehaviour
         }
         else if (this.transform.position.magnitude > 50)
         {
+            if (parent != null)
+            {
+                parent.gameStructure.Remove(this.gameObject);
+            }
             Destroy(this.gameObject);
         }
 

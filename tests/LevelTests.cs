@@ -64,6 +64,10 @@ public class LevelTests
             Frames(200);
             Assert.True(MeanDistance() < start / 2);
             Assert.All(Controller.gameStructure, b => Assert.True(b.GetComponent<Rigidbody>().isKinematic));
+            var drifting = Controller.gameStructure[1];
+            drifting.transform.position = new Vector3(0, 51, 0);
+            Frames(1);
+            Assert.DoesNotContain(drifting, Controller.gameStructure);
         }
 
         Play(2, 1, "frames 200");
@@ -230,6 +234,8 @@ public class LevelTests
         Assert.Null(ShotBall());
         Game.Then("point\nclick 640 360");
         Assert.NotNull(ShotBall());
+        Game.Then("point Canvas/PauseButton\nsend Canvas pauseControl\npoint");
+        Paused(true);
 
         Play(1, 1, "frames 10\nkey P", "Android");
         Paused(false);

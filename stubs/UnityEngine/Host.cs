@@ -319,6 +319,8 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) => held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
         public static bool GetButton(string button) => button == "Fire1" && fire1;
+        /// <summary>Each click presses Fire1 anew in its one frame, as a key command does its key.</summary>
+        public static bool GetButtonDown(string button) => GetButton(button);
         public static float GetAxis(string axis) => axis == "Mouse ScrollWheel" ? scroll : 0;
 
         /// <summary>Holds a key for the next frame; firstFrame makes GetKeyDown true too.</summary>

@@ -173,11 +173,9 @@ namespace ObvaTo.Utils
                 case MaterialCode.Green:
                     return Color.green;
                 case MaterialCode.Yellow:
-                    // Color components are 0 to 1, so 255 lies far outside that range here and in
-                    // the other 255 entries.
-                    return new Color(255.0f, 255.0f, 0.0f);
+                    return new Color(1.0f, 1.0f, 0.0f);
                 case MaterialCode.Pink:
-                    return new Color(255.0f, 0.0f, 255.0f);
+                    return new Color(1.0f, 0.0f, 1.0f);
                 case MaterialCode.Cyan:
                     return Color.cyan;
                 case MaterialCode.Black:
@@ -191,9 +189,9 @@ namespace ObvaTo.Utils
                 case MaterialCode.TGreen:
                     return Color.green;
                 case MaterialCode.TYellow:
-                    return new Color(255.0f, 255.0f, 0.0f);
+                    return new Color(1.0f, 1.0f, 0.0f);
                 case MaterialCode.TPink:
-                    return new Color(255.0f, 0.0f, 255.0f);
+                    return new Color(1.0f, 0.0f, 1.0f);
                 case MaterialCode.TCyan:
                     return Color.cyan;
                 case MaterialCode.TBlack:
@@ -212,18 +210,18 @@ namespace ObvaTo.Utils
             {
                 numberOfColors = number;
 
-                // Clearing the queue makes Initialize refill it with draws from the new colour
-                // range.
-                randomMaterialCodes = null;  // force reinitialization
-                Initialize();
-
-                // usableColors is rebuilt after the refill, so those refill draws check against
-                // the previous usable set.
+                // usableColors is rebuilt before the refill, so those refill draws check against
+                // the new usable set.
                 usableColors.Clear();
                 for (int i = 0; i < number; i++)
                 {
                     usableColors.Add((MaterialCode)i);
                 }
+
+                // Clearing the queue makes Initialize refill it with draws from the new colour
+                // range.
+                randomMaterialCodes = null;  // force reinitialization
+                Initialize();
                 return true;
             }
 

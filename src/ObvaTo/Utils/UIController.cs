@@ -364,7 +364,7 @@ namespace ObvaTo.Utils
 
             entry = new EventTrigger.Entry();
             entry.eventID = EventTriggerType.PointerExit;
-            entry.callback.AddListener((data) => { setShootBallEnablement(true); });
+            entry.callback.AddListener((data) => { setShootBallEnablement(!IsGamePaused()); });
             eventTrigger.triggers.Add(entry);
         }
 
