@@ -26,16 +26,16 @@ public class HighScoreController : MonoBehaviour {
         // Loop levels
         for (int level = 0; level < 5; level++) {
             // Get highscore
-            int xml = PlayerPrefs.GetInt("LevelPos" + (level + 1), 1);
-            if (xml > bestlevel) {
-                bestlevel = xml;
+            int levelPos = PlayerPrefs.GetInt("LevelPos" + (level + 1), 1);
+            if (levelPos > bestlevel) {
+                bestlevel = levelPos;
             }
             // Score files are keyed "level1" to "level5". This must match the names used when the
             // results are saved.
             ObvaTo.Highscore.HighScoreList list = ObvaTo.Highscore.HighScoreList.loadResults("level" + (level + 1));
             List<Result> results = list.getResults();
-            text += "<b>" + levelNames[level] + "</b> @" + xml + "\n";
-            txtSend += levelNames[level] + " @" + xml + "\n";
+            text += "<b>" + levelNames[level] + "</b> @" + levelPos + "\n";
+            txtSend += levelNames[level] + " @" + levelPos + "\n";
             if (results.Count > 0) {
                 var result = results[0];
                 var str = string.Format("{0} ({1})\n\n", result.getName(), result.getPoints());

@@ -2,13 +2,13 @@ using UnityEngine;
 using ObvaTo.Utils;
 
 /// <summary>
-/// Zoom changes the field of view rather than moving the camera. The cameraDistance target is in
+/// Zoom changes the field of view rather than moving the camera. The targetFieldOfView is in
 /// degrees and is held to the range 20 to 150.
 /// </summary>
 public class ZoomCamera : MonoBehaviour {
     
-    // The camera distance, used for zooming
-    private float cameraDistance = 60f;
+    // The target field of view, used for zooming
+    private float targetFieldOfView = 60f;
 
     // The sensitivity of the scrollwheel zooming
     private float sensitivity = 20.0f;
@@ -23,9 +23,9 @@ public class ZoomCamera : MonoBehaviour {
             // 64.05. For sublevels 1 to 25 magnitude is 0, so the value stays at 60.
             int magnitude = (sublevel - 1) / 25;
             int remainder = (sublevel - 1) % 25;
-            cameraDistance += remainder * 0.45f * magnitude;
+            targetFieldOfView += remainder * 0.45f * magnitude;
         } else {
-            cameraDistance = 90;
+            targetFieldOfView = 90;
         }
     }
 	
@@ -51,25 +51,25 @@ public class ZoomCamera : MonoBehaviour {
             float deltaMagnitudeDiff = prevTouchDeltaMag - touchDeltaMag;
             // Pinching the fingers apart makes the distance diff negative, which narrows the field
             // of view and zooms in.
-            cameraDistance += deltaMagnitudeDiff;
+            targetFieldOfView += deltaMagnitudeDiff;
         }
 
         if (Application.platform != RuntimePlatform.WebGLPlayer) {
             // E or Wheel Up, Zoom in
             if (Input.GetKey(KeyCode.E)) {
-                cameraDistance -= 1;
+                targetFieldOfView -= 1;
             }
             // Q or Wheel Down, Zoom out
             else if (Input.GetKey(KeyCode.Q)) {
-                cameraDistance += 1;
+                targetFieldOfView += 1;
             } else {
-                cameraDistance -= Input.GetAxis("Mouse ScrollWheel") * sensitivity;
+                targetFieldOfView -= Input.GetAxis("Mouse ScrollWheel") * sensitivity;
             }
         }
         // The field of view eases toward the target rather than jumping. The lerp factor is
         // deltaTime times 20, so at 60 fps it covers about a third of the gap each frame.
-        cameraDistance = Mathf.Clamp(cameraDistance, 20, 150);
-        float fv = Mathf.Lerp(Camera.main.fieldOfView, cameraDistance, Time.deltaTime * sensitivity);
+        targetFieldOfView = Mathf.Clamp(targetFieldOfView, 20, 150);
+        float fv = Mathf.Lerp(Camera.main.fieldOfView, targetFieldOfView, Time.deltaTime * sensitivity);
         Camera.main.fieldOfView = fv;
     }
 }

@@ -83,23 +83,23 @@ namespace ObvaTo.Utils
             // Tier of 25 sublevels and position within it; sublevel 30 is tier 1, position 4,
             // giving 50 + 10*4 = 90 balls.
             int linearSublevel = (this.sublevel - 1) / 25;
-            int linearSubsubelvel = (this.sublevel - 1) % 25;
+            int linearSubsublevel = (this.sublevel - 1) % 25;
             switch (linearSublevel)
             {
                 case 0:
-                    this.initialAmount = 10 + (5 * linearSubsubelvel);
+                    this.initialAmount = 10 + (5 * linearSubsublevel);
                     break;
                 case 1:
-                    this.initialAmount = 50 + (10 * linearSubsubelvel);
+                    this.initialAmount = 50 + (10 * linearSubsublevel);
                     break;
                 case 2:
-                    this.initialAmount = 100 + (15 * linearSubsubelvel);
+                    this.initialAmount = 100 + (15 * linearSubsublevel);
                     break;
                 case 3:
-                    this.initialAmount = 150 + (20 * linearSubsubelvel);
+                    this.initialAmount = 150 + (20 * linearSubsublevel);
                     break;
                 case 4:
-                    this.initialAmount = 200 + (25 * linearSubsubelvel);
+                    this.initialAmount = 200 + (25 * linearSubsublevel);
                     break;
             }
         }

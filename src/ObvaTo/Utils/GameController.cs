@@ -58,7 +58,7 @@ namespace ObvaTo.Utils
             // repeats.
             if (this.gameStructure.Count > this.levelConfig.criticalMass && !this.shownWonOrLost)
             {
-                this.userLoose();
+                this.userLose();
                 this.shownWonOrLost = true;
             }
 
@@ -155,7 +155,7 @@ namespace ObvaTo.Utils
                 PlayerPrefs.SetInt("LevelPos" + levelValue, newMaxLevel);
         }
 
-        public void userLoose()
+        public void userLose()
         {
             finishLevel("You lost!");
 

@@ -42,7 +42,7 @@ namespace ObvaTo.Utils
             // Reaching exactly zero loses once, then the decrement to -1 stops it triggering
             // again; the display shows 0 for negatives.
             if (this.points == 0) {
-                this.gameController.userLoose();
+                this.gameController.userLose();
                 this.points--;
             }
 

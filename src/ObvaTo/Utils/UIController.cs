@@ -288,11 +288,11 @@ namespace ObvaTo.Utils
             Analytics.CustomEvent("openWebSite");
         }
 
-        static void setMenuObjectsVisibility(bool visbility)
+        static void setMenuObjectsVisibility(bool visibility)
         {
             foreach (GameObject go in menuObjects)
             {
-                go.SetActive(visbility);
+                go.SetActive(visibility);
             }
         }
 
