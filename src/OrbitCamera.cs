@@ -27,8 +27,6 @@ public class OrbitCamera : MonoBehaviour {
                 startx = touch.position.x;
                 starty = touch.position.y;
             } else if (touch.phase == TouchPhase.Moved) {
-                Vector2 deltaPos = Input.GetTouch(0).deltaPosition;
-
                 // Vertical drag is scaled by 0.5 into degrees of tilt, and horizontal drag by 0.02
                 // into units of sideways slide. A 100 pixel horizontal drag slides the camera 2
                 // units.

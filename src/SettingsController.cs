@@ -84,7 +84,7 @@ public class SettingsController : MonoBehaviour
     {
         // Relies on the dropdown index matching the Screen.resolutions order built in
         // InitResolutionDropdown.
-        return (Resolution)Screen.resolutions.GetValue(resolutionDropdown.value);
+        return Screen.resolutions[resolutionDropdown.value];
     }
 
     private void Update()

@@ -45,8 +45,7 @@ public class StandardBall : MonoBehaviour
                 }
             }
 
-            Vector3 positionTwo = this.transform.position;
-            if (positionTwo.magnitude > 10)
+            if (this.transform.position.magnitude > 10)
             {
                 if (parent != null)
                 {

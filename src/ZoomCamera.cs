@@ -69,7 +69,6 @@ public class ZoomCamera : MonoBehaviour {
         // The field of view eases toward the target rather than jumping. The lerp factor is
         // deltaTime times 20, so at 60 fps it covers about a third of the gap each frame.
         targetFieldOfView = Mathf.Clamp(targetFieldOfView, 20, 150);
-        float fv = Mathf.Lerp(Camera.main.fieldOfView, targetFieldOfView, Time.deltaTime * sensitivity);
-        Camera.main.fieldOfView = fv;
+        Camera.main.fieldOfView = Mathf.Lerp(Camera.main.fieldOfView, targetFieldOfView, Time.deltaTime * sensitivity);
     }
 }
