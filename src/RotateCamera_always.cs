@@ -15,7 +15,7 @@ public class RotateCamera_always : MonoBehaviour {
     void Start() {
         // Both branches start with the same 50 degrees per second around X.
         if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer) {
-            rotatex = 50f;
+            rotatex = maxKeyArrowSpeed;
         } else {
             rotatex = keyArrowSpeed;
         }

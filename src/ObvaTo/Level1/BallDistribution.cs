@@ -39,9 +39,9 @@ namespace ObvaTo.Level1 {
             Vector3 pos;
             float radius = 10;
 
-            // 0.01745329 is pi/180, so these are whole degrees converted to radians.
-            float randomAngle = 0.01745329f * Random.Range(0, 360);
-            float randomAngley = 0.01745329f * Random.Range(0, 360);
+            // Whole degrees converted to radians.
+            float randomAngle = Mathf.Deg2Rad * Random.Range(0, 360);
+            float randomAngley = Mathf.Deg2Rad * Random.Range(0, 360);
 
             pos.x = radius * Mathf.Cos(randomAngle) * Mathf.Sin(randomAngley);
             pos.y = radius * Mathf.Sin(randomAngle) * Mathf.Sin(randomAngley);

@@ -36,8 +36,8 @@ namespace ObvaTo.Level2 {
             Vector3 pos;
             float radius = 5;
 
-            float randomAngle = 0.01745329f * Random.Range(0, 360);
-            float randomAngley = 0.01745329f * Random.Range(0, 360);
+            float randomAngle = Mathf.Deg2Rad * Random.Range(0, 360);
+            float randomAngley = Mathf.Deg2Rad * Random.Range(0, 360);
 
             // X is an integer from -15 to 14, and Y and Z lie on a circle of radius 5.
             pos.x = Random.Range(-15, 15);

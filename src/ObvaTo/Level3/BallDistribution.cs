@@ -31,8 +31,8 @@ namespace ObvaTo.Level3 {
 
             // The angles are whole degrees converted to radians. X is spread linearly from -15 to
             // 14.
-            float randomAngle = 0.01745329f * Random.Range(0, 360);
-            float randomAngley = 0.01745329f * Random.Range(0, 360);
+            float randomAngle = Mathf.Deg2Rad * Random.Range(0, 360);
+            float randomAngley = Mathf.Deg2Rad * Random.Range(0, 360);
 
             pos.x = Random.Range(-15, 15);
             pos.y = radius * Mathf.Sin(randomAngle) * Mathf.Sin(randomAngley);

@@ -37,8 +37,8 @@ namespace ObvaTo.Level5 {
             float a = 10;          //groote as
             float b = 10;          //kleine as
 
-            float randomAngle = 0.01745329f * Random.Range(0, 360);
-            float randomAngley = 0.01745329f * Random.Range(0, 360);
+            float randomAngle = Mathf.Deg2Rad * Random.Range(0, 360);
+            float randomAngley = Mathf.Deg2Rad * Random.Range(0, 360);
 
             pos.x = a * Mathf.Cos(randomAngle) * Mathf.Sin(randomAngley);
             pos.y = b * Mathf.Sin(randomAngle) * Mathf.Sin(randomAngley);

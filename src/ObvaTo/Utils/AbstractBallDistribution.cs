@@ -95,7 +95,7 @@ namespace ObvaTo.Utils
         {
             // Sixteen slots, one per material code, matching the largest colour count a sublevel
             // uses.
-            var numberOfColors = new int[16];
+            var numberOfColors = new int[RandomMaterial.maximumNumberOfColors];
 
             // Counts all active balls per color.
             for (var i = 0; i < this.gameController.gameStructure.Count; i++)
