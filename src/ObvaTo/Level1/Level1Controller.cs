@@ -5,7 +5,7 @@ using ObvaTo.Utils;
 
 namespace ObvaTo.Level1 {
     /// <summary>
-    /// Sets the level's factory and distribution before base.Start, which presumably uses them.
+    /// Sets the level's factory and distribution before base.Start, which uses them.
     /// </summary>
     public class Level1Controller : GameController {
 

@@ -58,7 +58,7 @@ namespace ObvaTo.Utils
             c.clearFlags = CameraClearFlags.SolidColor;
             if(GameController.GetActiveLevel() > 0){
                 // Sublevels change backdrop every 5 and cycle every 25: sublevel 6 gives (5/5)%5 =
-                // 1, so skymap1; sublevels 1 to 5 and 21 to 25 keep the solid colour.
+                // 1, so skymap1; sublevels 1 to 5, 26 to 30 and so on keep the solid colour.
                 int i = ((LevelSelectMngr.sublevel - 1) / 5) % 5;
                 if(i == 1){
                     c.clearFlags = CameraClearFlags.Skybox;
